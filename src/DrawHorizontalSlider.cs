@@ -59,11 +59,11 @@ public class DrawHorizontalSlider : MonoBehaviour
         // NaN or infinity, so keep them different.
         float valuePosition = Mathf.Clamp01((value - minValue) / (maxValue - minValue)) * rect.width; //Вычислеяем положение цилиндра картинки ползунка относительно линии
 
-		//Отрисовываем ползунок
-		GUI.DrawTexture (new  Rect (rect.x+valuePosition-thumbsize/2, rect.y, thumbsize, rect.height), white);
-		GUI.color = colorThumb; //Цвет ползунка
 		//Отрисовываем линию
         GUI.DrawTexture(new Rect(rect.x, rect.y + rect.height / 2 - lineheight / 2, rect.width, lineheight), white);
+		GUI.color = colorThumb; //Цвет ползунка
+		//Отрисовываем ползунок
+		GUI.DrawTexture (new  Rect (rect.x+valuePosition-thumbsize/2, rect.y, thumbsize, rect.height), white);
     }
 
 

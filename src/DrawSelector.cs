@@ -117,11 +117,11 @@ public class DrawSelector : MonoBehaviour
                             Rect selectRect = new Rect(rect.x, rect.y + rect.height * (i+1), rect.width, rect.height);
                             if (selectRect.Contains(mpos))
                             {
-                                // Listeners receive this selector before selected is updated, so
-                                // they still read the previous index.
+                                // selected is updated before listeners receive this selector, so
+                                // they read the new index.
+                                selected = i;
                                 Send(SelectorBroadCastTypes.selectItem);
                                 showVariants = false;
-                                selected = i;
                             }
                         }
                     }

@@ -142,6 +142,18 @@ public class Player : MonoBehaviour {
 			giftsMenu.gameObject.SetActive(false);
 			giftsReal.gameObject.SetActive(true);
 		}
+		// helpEn and settingsEn are set by Help and Settings after game over, so the reloaded scene
+		// opens that panel.
+		if(helpEn)
+		{
+			helpEn = false;
+			Help();
+		}
+		if(settingsEn)
+		{
+			settingsEn = false;
+			Settings();
+		}
 
 		CoinsTex();
 	}
@@ -160,6 +172,9 @@ public class Player : MonoBehaviour {
 
 	void ClearData(){
 		PlayerPrefs.DeleteAll();
+		// OnDisable saves coins and gifts as the level unloads, so they are cleared here too.
+		coins = 0;
+		gifts = 0;
 		Application.LoadLevel(Application.loadedLevel);
 	}
 
@@ -209,7 +224,7 @@ public class Player : MonoBehaviour {
 			timeSec = Time.time;
 			slowmoObj.SetActive(true);
 		}
-		if(BoostType == boostType.doubleSpeed){
+		if(BoostType == boostType.speed){
 			if(spedSec == 0f)
 			{
 				startwidth_sped = spedTex.Width;
@@ -241,7 +256,7 @@ public class Player : MonoBehaviour {
 		if(s == null){
 			return;
 		}
-		if(s.Type == SkinType.texture){
+		if(s.Type == Skin.type.player){
 			GetComponent<SpriteRenderer>().sprite = s.tex;
 		} else {
 			s.obj2.SetActive(true);
