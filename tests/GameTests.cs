@@ -232,7 +232,7 @@ public class GameTests : HostTest
 	[Fact]
 	public void SettingsToggleSoundAndRandomColoursOpenAfterGameOverAndClearData()
 	{
-		Game();
+		Game("Coin");
 		Run("click settings");
 		Assert.Null(Drawn("off"));
 		Run("click sound", "click random-colors");
