@@ -32,7 +32,7 @@ public abstract class HostTest
 	/// <summary>Level game with the first seed whose opening sections, all started, keep an object of that name.</summary>
 	protected void Game(string keep = null, Action prefs = null)
 	{
-		for (int seed = 1; ; seed++)
+		for (int seed = 1; seed < 1000; seed++)
 		{
 			Engine.Reset();
 			prefs?.Invoke();
@@ -41,6 +41,7 @@ public abstract class HostTest
 			if (keep == null || Active(keep) != null)
 				return;
 		}
+		Assert.Fail("no seed keeps " + keep);
 	}
 
 	protected static GameObject Active(string name) => Engine.Scene.FirstOrDefault(o => o.name == name && o.activeInHierarchy);

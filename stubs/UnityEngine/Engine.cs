@@ -100,7 +100,7 @@ namespace UnityEngine
 			foreach (Behaviour b in Live())
 				if (b.started && IsLive(b))
 					Call(b, "Update");
-			foreach (Component c in components.ToArray())
+			foreach (Component c in components)
 			{
 				if (c is Rigidbody2D body && !body.isKinematic && !body.destroyed && body.gameObject.inScene && body.gameObject.activeInHierarchy)
 					body.transform.position += new Vector3(body.velocity.x, body.velocity.y) * Time.deltaTime;
