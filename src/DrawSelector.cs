@@ -129,7 +129,8 @@ public class DrawSelector : MonoBehaviour
                 }
                 //Если требуется анимация нажатия то раскрашиваем текстуру относительно курсора
                 if (showVariants){
-	                // Hover and press colors are applied only while the list is open.
+	                // Hover and press colors are applied only while the list is open; closed, the box
+	                // takes its default color again.
 	                if (rect.Contains(mpos))
 	                {
 	                    if (!pressedHere)
@@ -140,6 +141,8 @@ public class DrawSelector : MonoBehaviour
 	                else
 	                    if (animation!=null && animation.useAnimations)color = defaultColor;
 				}
+				else
+					if (animation!=null && animation.useAnimations)color = defaultColor;
             }
         }
     }

@@ -85,9 +85,9 @@ public class DrawTexture : MonoBehaviour
                     taptime = Time.time;
                 }
                 //Если отпустили в зоне кнопки кнопку то активируем вещание события mouseUp
-                if (Input.GetMouseButtonUp(0)&&Time.time-taptime<0.2f)
+                if (Input.GetMouseButtonUp(0))
                 {
-                    if (pressedHere && rect.Contains(mpos)) 
+                    if (pressedHere && rect.Contains(mpos) && Time.time-taptime<0.2f) 
                     {
                         Send(TextureBroadCastTypes.mouseUp);
                     }

@@ -304,6 +304,7 @@ public class Player : MonoBehaviour {
 		} else {
 			currHelp = 0;
 			gui.SetActive(true);
+			countGUI.gameObject.SetActive(PlayerPrefs.HasKey("Record"));
 		}
 	}
 
@@ -357,6 +358,7 @@ public class Player : MonoBehaviour {
 	{
 		settings.SetActive(false);
 		gui.SetActive(true);
+		countGUI.gameObject.SetActive(PlayerPrefs.HasKey("Record"));
 	}
 
 	void colorRandomToggle(DrawTexture t)
@@ -478,9 +480,9 @@ public class Player : MonoBehaviour {
 			{
 				if(ray.collider.tag == "Moveable")
 				{
-					// This writes only the local copy of velocity, so the body itself is not
-					// changed.
+					// An idle ball on a platform is carried along at the platform's shared speed.
 					velocity.x = ray.transform.GetComponent<Moveable>().move ? Moveable.Speed : -Moveable.Speed;
+					rigidbody2D.velocity = velocity;
 				}
 			}
 		}
@@ -494,7 +496,7 @@ public class Player : MonoBehaviour {
 			float speedCam = Mathf.Round(cameraSpeed);
 
 			if(faster){
-				cameraObject.Translate(0, -Time.fixedDeltaTime * speedCam * 4, 0);
+				cameraObject.Translate(0, -Time.deltaTime * speedCam * 4, 0);
 			} else{
 				cameraObject.Translate(0, -Time.deltaTime * speedCam, 0);
 			}

@@ -156,6 +156,10 @@ public class GameTests : HostTest
 		Assert.InRange(Drawn("slowmo-bar").rect.width, 177f, 183f);
 		Run("frames 450");
 		Assert.InRange(Time.timeScale, 0.55f, 0.95f);
+		Run("touch Faster");
+		float y = CameraY;
+		Run("frames 1");
+		Assert.Equal(y - Time.deltaTime * 4, CameraY, 4);
 		Run("frames 200");
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal(0.02f, Time.fixedDeltaTime);
@@ -213,7 +217,7 @@ public class GameTests : HostTest
 	[Fact]
 	public void HelpPagesTurnThenReturnToTheMenuAndOpenAfterGameOver()
 	{
-		Game();
+		Game(null, () => PlayerPrefs.SetInt("Record", 4));
 		Run("click help");
 		Assert.NotNull(Active("Help1"));
 		Assert.Null(Active("Menu"));
@@ -223,6 +227,7 @@ public class GameTests : HostTest
 		Run("click help-next");
 		Assert.Null(Active("Help2"));
 		Assert.NotNull(Active("Menu"));
+		Assert.NotNull(Active("Count"));
 		Run("click play", "touch Top", "frames 1", "click help", "frames 1");
 		Assert.NotNull(Drawn("help-next"));
 		Assert.Null(Active("Menu"));
@@ -232,7 +237,7 @@ public class GameTests : HostTest
 	[Fact]
 	public void SettingsToggleSoundAndRandomColoursOpenAfterGameOverAndClearData()
 	{
-		Game("Coin");
+		Game("Coin", () => PlayerPrefs.SetInt("Record", 3));
 		Run("click settings");
 		Assert.Null(Drawn("off"));
 		Run("click sound", "click random-colors");
@@ -244,6 +249,7 @@ public class GameTests : HostTest
 		Run("click settings-back");
 		Assert.Null(Active("SettingsPanel"));
 		Assert.NotNull(Active("Menu"));
+		Assert.NotNull(Active("Count"));
 		Run("click play", "touch Coin", "touch Top", "frames 1", "click settings", "frames 1");
 		Assert.NotNull(Drawn("settings-back"));
 		Assert.Null(Active("Menu"));

@@ -20,6 +20,7 @@ public class WidgetTests : HostTest
 		Assert.Equal(play.defaultColor, play.color);
 		Run("mouse 512 330", "press", "frames 11", "release", "frames 1");
 		Assert.NotNull(Active("Menu"));
+		Assert.Equal(play.animation.onMouse, play.color);
 		play.broadCast[0].type = DrawTexture.TextureBroadCastTypes.mouseDown;
 		Run("press", "frames 1");
 		Assert.Null(Active("Menu"));
