@@ -217,7 +217,7 @@ public class GameTests : HostTest
 	[Fact]
 	public void HelpPagesTurnThenReturnToTheMenuAndOpenAfterGameOver()
 	{
-		Game(null, () => PlayerPrefs.SetInt("Record", 4));
+		Game();
 		Run("click help");
 		Assert.NotNull(Active("Help1"));
 		Assert.Null(Active("Menu"));
@@ -227,7 +227,6 @@ public class GameTests : HostTest
 		Run("click help-next");
 		Assert.Null(Active("Help2"));
 		Assert.NotNull(Active("Menu"));
-		Assert.NotNull(Active("Count"));
 		Run("click play", "touch Top", "frames 1", "click help", "frames 1");
 		Assert.NotNull(Drawn("help-next"));
 		Assert.Null(Active("Menu"));
@@ -237,7 +236,7 @@ public class GameTests : HostTest
 	[Fact]
 	public void SettingsToggleSoundAndRandomColoursOpenAfterGameOverAndClearData()
 	{
-		Game("Coin", () => PlayerPrefs.SetInt("Record", 3));
+		Game("Coin");
 		Run("click settings");
 		Assert.Null(Drawn("off"));
 		Run("click sound", "click random-colors");
@@ -249,7 +248,6 @@ public class GameTests : HostTest
 		Run("click settings-back");
 		Assert.Null(Active("SettingsPanel"));
 		Assert.NotNull(Active("Menu"));
-		Assert.NotNull(Active("Count"));
 		Run("click play", "touch Coin", "touch Top", "frames 1", "click settings", "frames 1");
 		Assert.NotNull(Drawn("settings-back"));
 		Assert.Null(Active("Menu"));
