@@ -43,11 +43,11 @@ public class Moveable : MonoBehaviour
 	{
 		if (this.showGizmo)
 		{
-			Vector3 a = new Vector3(this.start, base.transform.position.y, base.transform.position.z);
-			Vector3 vector = new Vector3(this.end, base.transform.position.y, base.transform.position.z);
-			Gizmos.DrawCube(a, Vector3.one / 10f);
-			Gizmos.DrawCube(vector, Vector3.one / 10f);
-			Gizmos.DrawLine(a, vector);
+			Vector3 startPoint = new Vector3(this.start, base.transform.position.y, base.transform.position.z);
+			Vector3 endPoint = new Vector3(this.end, base.transform.position.y, base.transform.position.z);
+			Gizmos.DrawCube(startPoint, Vector3.one / 10f);
+			Gizmos.DrawCube(endPoint, Vector3.one / 10f);
+			Gizmos.DrawLine(startPoint, endPoint);
 		}
 	}
 

@@ -79,13 +79,13 @@ public class Shop : MonoBehaviour
         {
             // Saved as "trail,player", so index 0 is the trail and index 1 the player; reversing
             // this order in SaveSkins would swap them on load.
-            string[] as_ = PlayerPrefs.GetString("currSkin").Split(',');
-            if (as_.Length > 0)
+            string[] currSkins = PlayerPrefs.GetString("currSkin").Split(',');
+            if (currSkins.Length > 0)
             {
-                currTrailSkin = as_[0];
-                if (as_.Length > 1)
+                currTrailSkin = currSkins[0];
+                if (currSkins.Length > 1)
                 {
-                    currPlayerSkin = as_[1];
+                    currPlayerSkin = currSkins[1];
                 }
             }
 
