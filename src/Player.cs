@@ -397,17 +397,17 @@ public class Player : MonoBehaviour {
 		if(timeSec > 0f){
 			// Slow-motion lasts 10 seconds of game time. From 8 seconds timeScale ramps from 0.5
 			// toward 1 (at 9 s it is 0.75); at 10 s everything resets.
-			slowmoTex.Width = (1f - ((Time.time - timeSec)/(2*5))) * startwidth_slowMo;
-			if(Time.time - timeSec > 5*2-2)
+			slowmoTex.Width = (1f - ((Time.time - timeSec)/10)) * startwidth_slowMo;
+			if(Time.time - timeSec > 8)
 			{
-				if(Time.time - timeSec >= 5*2){
+				if(Time.time - timeSec >= 10){
 					Time.timeScale = 1;
 					timeSec = 0f;
 					Time.fixedDeltaTime = 0.02f;
 					slowmoTex.Width = startwidth_slowMo;
 					slowmoObj.SetActive(false);
 				} else {
-					Time.timeScale = Mathf.Max(0.5f + (((Time.time - timeSec) - (2*5-2))/4), 0.1f);
+					Time.timeScale = Mathf.Max(0.5f + (((Time.time - timeSec) - 8)/4), 0.1f);
 				}
 			}
 		}
