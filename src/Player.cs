@@ -529,15 +529,12 @@ public class Player : MonoBehaviour {
 	bool ground(ref Vector2 vel)
 	{
 		RaycastHit2D bottom = Physics2D.Raycast(transform.position, Vector3.down, 0.2f);
-		Vector3 v = vel;
 		bool gr = false;
 		if(bottom.collider != null && bottom.collider.name == "Moveable"){
 			gr = true;
-			// The platform velocity is scaled by 96 into the local velocity copy; this only sets
-			// the return value and the ref argument.
-			v.x = bottom.collider.GetComponent<Moveable>().velocity * 96;
+			// The platform velocity is scaled by 96 into the caller's velocity, which is passed by ref.
+			vel.x = bottom.collider.GetComponent<Moveable>().velocity * 96;
 		}
-		vel = v;
 		return gr;
 	}
 
