@@ -24,8 +24,8 @@ public class GUISlide : MonoBehaviour
     void Update()
     {
         Balanse();
-        Vector3 i = Input.mousePosition;
-        Vector2 tap = new Vector2(i.x, Screen.height - Input.mousePosition.y);
+        Vector3 mouse = Input.mousePosition;
+        Vector2 tap = new Vector2(mouse.x, Screen.height - mouse.y);
         if (tapped)
         {
             // Movement per frame equals the cursor change since last frame, so the panel follows
